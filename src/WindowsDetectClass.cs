@@ -145,9 +145,9 @@ namespace IXVEVO.Libraries.WindowsDetect
 					// A non-zero SM_TABLETPC metric means Tablet PC.
 					iRet = User32Dll.GetSystemMetrics(Win32Api.OSAPI.SM_TABLETPC);  // Use returned value to check for Tablet PC
 					if (iRet != 0)
-						strOSDetails += "Tablet PC: Yes";
+						strOSDetails += "Tablet PC: Yes\n";
 					else
-						strOSDetails += "Tablet PC = No";
+						strOSDetails += "Tablet PC = No\n";
 
 					strOSDetails += string.Format("------------------------------------------------\n");
 					strOSDetails += string.Format(" *END* of GetVersionEx and GetSystemInfo Values \n");
