@@ -1254,6 +1254,7 @@ namespace IXVEVO.Libraries.WindowsDetect
                         // the value can throw, and the outer catch then logs it and returns false
                         // with strOSName already set to the bare "WT64_" or "WT32_" prefix.
                         // GetOSName turns that into "WT64_ - [Partial detection]".
+                        bRet = false;
                         RegistryKey rk = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows NT\CurrentVersion");
                         string sValue = (string)rk.GetValue("ReleaseId");
 
