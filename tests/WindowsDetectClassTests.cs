@@ -37,12 +37,16 @@ public class WindowsDetectClassTests
     }
 
     [Fact]
-    public void GetOSDetailsWMIListsTheInstance()
+    public void GetOSDetailsWMIListsTheInstanceAndSkipsAndLogsWhatItLacks()
     {
-        string strDetails = TestHost.Detect(TestHost.Windows10).GetOSDetailsWMI();
+        string strLogFile = Path.Combine(TestHost.NewFolder(), "detect.log");
+
+        string strDetails = TestHost.Detect(TestHost.Windows10, strLogFile).GetOSDetailsWMI();
 
         Assert.Contains(" BEGIN of Win32_OperatingSystem instance \n", strDetails);
-        Assert.Contains("\nCaption: [Microsoft Windows]\nVersion: [10.0.19041]\n", strDetails);
+        Assert.DoesNotContain("BootDevice", strDetails);
+        Assert.Contains("\nCaption: [Microsoft Windows]\nVersion: [10.0.19041]\n-----", strDetails);
+        Assert.Contains("[EXCEPTION] [GetOSDetailsWMI()] - Not found", File.ReadAllText(strLogFile));
     }
 
     [Fact]
