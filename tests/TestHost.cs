@@ -57,5 +57,5 @@ static class TestHost
         return strHost;
     }
 
-    public static string Windows10 = Host(6, 2, product: 0x30, wmiVersion: "10.0.19041");
+    public static readonly string Windows10 = Host(6, 2, product: 0x30, wmiVersion: "10.0.19041");
 }
