@@ -89,11 +89,11 @@ public class DetectionRuleTests
     }
 
     [Theory]
-    [InlineData(1u, 6u, "Microsoft Windows NT 4.0 or older - [Partial detection]")]
-    [InlineData(2u, 4u, "Microsoft Windows NT 4.0 or older - [Partial detection]")]
-    public void NotNTOrVersion4IsOlderThanNamed(uint iPlatformId, uint iMajor, string strName)
+    [InlineData(1u, 6u)]
+    [InlineData(2u, 4u)]
+    public void NotNTOrVersion4IsOlderThanNamed(uint iPlatformId, uint iMajor)
     {
-        Assert.Equal(strName, TestHost.Detect(TestHost.Host(iMajor, 0, platformId: iPlatformId)).GetOSName());
+        Assert.Equal("Microsoft Windows NT 4.0 or older - [Partial detection]", TestHost.Detect(TestHost.Host(iMajor, 0, platformId: iPlatformId)).GetOSName());
     }
 
     [Fact]
