@@ -183,15 +183,16 @@ namespace IXVEVO.Libraries.WindowsDetect
                 string strWMIQuery = "Select * From Win32_OperatingSystem";
 
                 // Setup the WMI query using our string
-                ManagementObjectSearcher managementObjectSearcher = new ManagementObjectSearcher(strWMIQuery);
-
+                using (ManagementObjectSearcher managementObjectSearcher = new ManagementObjectSearcher(strWMIQuery))
                 if (managementObjectSearcher != null)
                 {
                     // The output starts with a newline and is otherwise "" when the query finds no
                     // instances.
                     strOSDetailsWMI += "\n";
                     // Search and Retrive status of each intance found in the Win32_OperatingSystem
-                    foreach (ManagementObject managementObject in managementObjectSearcher.Get())
+                    using (ManagementObjectCollection managementObjectCollection = managementObjectSearcher.Get())
+                    foreach (ManagementObject managementObject in managementObjectCollection)
+                    using (managementObject)
                     {
                         // Each property is read in its own try block, so a property missing on
                         // this OS, where GetPropertyValue throws, is logged and skipped without
@@ -886,12 +887,13 @@ namespace IXVEVO.Libraries.WindowsDetect
 			try
 			{
                 // Setup the WMI query using our string
-                ManagementObjectSearcher managementObjectSearcher = new ManagementObjectSearcher("Select * From Win32_OperatingSystem");
-
+                using (ManagementObjectSearcher managementObjectSearcher = new ManagementObjectSearcher("Select * From Win32_OperatingSystem"))
                 if (managementObjectSearcher != null)
                 {
                     // Search and Retrive Operation details "Version" instance(s) found in the Win32_OperatingSystem
-                    foreach (ManagementObject managementObject in managementObjectSearcher.Get())
+                    using (ManagementObjectCollection managementObjectCollection = managementObjectSearcher.Get())
+                    foreach (ManagementObject managementObject in managementObjectCollection)
+                    using (managementObject)
                     {
                         // A null Version throws here. The catch then leaves the value from any
                         // earlier instance, or "".
@@ -1255,8 +1257,9 @@ namespace IXVEVO.Libraries.WindowsDetect
                         // with strOSName already set to the bare "WT64_" or "WT32_" prefix.
                         // GetOSName turns that into "WT64_ - [Partial detection]".
                         bRet = false;
-                        RegistryKey rk = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows NT\CurrentVersion");
-                        string sValue = (string)rk.GetValue("ReleaseId");
+                        string sValue;
+                        using (RegistryKey rk = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows NT\CurrentVersion"))
+                            sValue = (string)rk.GetValue("ReleaseId");
 
                         strOSName = strOSName + sValue;
 
@@ -2209,12 +2212,13 @@ namespace IXVEVO.Libraries.WindowsDetect
                                      "Select * From Win32_OperatingSystem";
 
                 // Setup the WMI query using our string
-                ManagementObjectSearcher managementObjectSearcher = new ManagementObjectSearcher(strWMIQuery);
-
+                using (ManagementObjectSearcher managementObjectSearcher = new ManagementObjectSearcher(strWMIQuery))
                 if (managementObjectSearcher != null)
                 {
                     // Search and Retrive status of each intance found in the Win32_OperatingSystem
-                    foreach (ManagementObject managementObject in managementObjectSearcher.Get())
+                    using (ManagementObjectCollection managementObjectCollection = managementObjectSearcher.Get())
+                    foreach (ManagementObject managementObject in managementObjectCollection)
+                    using (managementObject)
                     {
 
                         // ToString on a null property throws. The remaining properties of that

@@ -3,7 +3,8 @@
 // only what the library calls. A "Select * From <Class>" query finds one instance whose
 // properties are the lines of the section [<Class>] of the host description, the INI file
 // whose path is in the environment variable WINDOWS_STUB, read afresh at every query; with no
-// such file or section, it finds none.
+// such file or section, it finds none. The searcher, the collection and the instances hold no
+// host resources here, so disposing them releases nothing.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,7 +12,7 @@ using System.Text.RegularExpressions;
 
 namespace System.Management
 {
-    public class ManagementObjectSearcher
+    public class ManagementObjectSearcher : IDisposable
     {
         private string m_strQuery;
 
@@ -20,14 +21,14 @@ namespace System.Management
             m_strQuery = strQuery;
         }
 
-        public IEnumerable<ManagementObject> Get()
+        public ManagementObjectCollection Get()
         {
             Match match = Regex.Match(m_strQuery, @"^\s*Select\s+\*\s+From\s+(\w+)\s*$", RegexOptions.IgnoreCase);
             if (!match.Success)
                 throw new ArgumentException("Invalid query");
 
             string strHostFile = Environment.GetEnvironmentVariable("WINDOWS_STUB");
-            List<ManagementObject> instances = new List<ManagementObject>();
+            ManagementObjectCollection instances = new ManagementObjectCollection();
             if (String.IsNullOrEmpty(strHostFile) || !File.Exists(strHostFile))
                 return instances;
 
@@ -50,9 +51,20 @@ namespace System.Management
             }
             return instances;
         }
+
+        public void Dispose()
+        {
+        }
     }
 
-    public class ManagementObject
+    public class ManagementObjectCollection : List<ManagementObject>, IDisposable
+    {
+        public void Dispose()
+        {
+        }
+    }
+
+    public class ManagementObject : IDisposable
     {
         internal Dictionary<string, object> m_properties = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
@@ -65,6 +77,10 @@ namespace System.Management
             if (!m_properties.TryGetValue(strPropertyName, out value))
                 throw new ArgumentException("Not found");
             return value;
+        }
+
+        public void Dispose()
+        {
         }
     }
 }
