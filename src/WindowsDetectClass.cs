@@ -1934,7 +1934,7 @@ namespace IXVEVO.Libraries.WindowsDetect
                     {
                         strOSName = strOSName + "Windows Server 2003 R2, ";
                     }
-                    else if (osvi.wSuiteMask == Win32Api.Winnt.VER_SUITE_STORAGE_SERVER)
+                    else if ((osvi.wSuiteMask & Win32Api.Winnt.VER_SUITE_STORAGE_SERVER) == Win32Api.Winnt.VER_SUITE_STORAGE_SERVER)
                     {
                         strOSName = strOSName + "Windows Storage Server 2003 ";
                     }
