@@ -147,7 +147,7 @@ namespace IXVEVO.Libraries.WindowsDetect
 					if (iRet != 0)
 						strOSDetails += "Tablet PC: Yes\n";
 					else
-						strOSDetails += "Tablet PC = No\n";
+						strOSDetails += "Tablet PC: No\n";
 
 					strOSDetails += string.Format("------------------------------------------------\n");
 					strOSDetails += string.Format(" *END* of GetVersionEx and GetSystemInfo Values \n");

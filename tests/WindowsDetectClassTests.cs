@@ -32,7 +32,7 @@ public class WindowsDetectClassTests
 
         string strDetails = windowsDetect.GetOSDetails();
 
-        Assert.Contains("\nVersion: 6.2.1000\nService Pack: 0.0\nProduct Type: 48\nSuite Mask: 0x0\nProcessor Architecture: 9\nTablet PC = No\n---", strDetails);
+        Assert.Contains("\nVersion: 6.2.1000\nService Pack: 0.0\nProduct Type: 48\nSuite Mask: 0x0\nProcessor Architecture: 9\nTablet PC: No\n---", strDetails);
         Assert.True(windowsDetect.IsVistaOrLater);
     }
 
