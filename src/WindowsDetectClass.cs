@@ -924,7 +924,7 @@ namespace IXVEVO.Libraries.WindowsDetect
             bool bIs64BitSystem = false;
 
             // Check to see if this is a 64-bit process and it is we are 64-bit for sure.
-            if ((IntPtr.Size == 8))
+            if (IntPtr.Size == 8)
             {
                 bIs64BitSystem = true;
             }
@@ -2208,8 +2208,7 @@ namespace IXVEVO.Libraries.WindowsDetect
             try
             {
                 // Define a WMI Query string to use
-                string strWMIQuery = "" +
-                                     "Select * From Win32_OperatingSystem";
+                string strWMIQuery = "Select * From Win32_OperatingSystem";
 
                 // Setup the WMI query using our string
                 using (ManagementObjectSearcher managementObjectSearcher = new ManagementObjectSearcher(strWMIQuery))
