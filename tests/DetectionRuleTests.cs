@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using IXVEVO.Libraries.TextLog;
+using IXVEVO.Libraries.Win32Api;
 using IXVEVO.Libraries.WindowsDetect;
 using Xunit;
 
@@ -9,6 +10,7 @@ using Xunit;
 /// </summary>
 public class DetectionRuleTests
 {
+    const int Workstation = Winnt.VER_NT_WORKSTATION;
     const int Server = 3;
 
     // 10.0, which gives "WT64_" and the ReleaseId, is the GetOSName test's host.
@@ -18,7 +20,7 @@ public class DetectionRuleTests
     [InlineData("10.x", "Microsoft  - [Partial detection]")]
     public void GetVersionEx62IsRoutedByTheWMIVersion(string strWMIVersion, string strName)
     {
-        Assert.Equal(strName, TestHost.Detect(TestHost.Host(6, 2, product: 0x30, wmiVersion: strWMIVersion)).GetOSName());
+        Assert.Equal(strName, TestHost.Detect(TestHost.Host(6, 2, product: Winnt.PRODUCT_PROFESSIONAL, wmiVersion: strWMIVersion)).GetOSName());
     }
 
     [Fact]
@@ -48,41 +50,41 @@ public class DetectionRuleTests
     }
 
     [Theory]
-    [InlineData(1, 1, 0x01u, "Microsoft Windows 7 Ultimate Edition, 64-bit")]
-    [InlineData(1, Server, 0x08u, "Microsoft Windows 7 Server Datacenter Edition, 64-bit")]
-    [InlineData(1, 1, 0x99u, "Microsoft Windows 7 UNKNOWN Edition, 64-bit - [Partial detection]")]
-    [InlineData(0, 1, 0x06u, "Microsoft Windows Vista Business Edition, 64-bit")]
-    [InlineData(0, Server, 0x0Au, "Microsoft Windows Server 2008 Enterprise Server Edition, 64-bit")]
-    [InlineData(0, 1, 0x47u, "Microsoft Windows Vista UNKNOWN Edition, 64-bit - [Partial detection]")]
+    [InlineData(1, Workstation, Winnt.PRODUCT_ULTIMATE, "Microsoft Windows 7 Ultimate Edition, 64-bit")]
+    [InlineData(1, Server, Winnt.PRODUCT_DATACENTER_SERVER, "Microsoft Windows 7 Server Datacenter Edition, 64-bit")]
+    [InlineData(1, Workstation, 0x99u, "Microsoft Windows 7 UNKNOWN Edition, 64-bit - [Partial detection]")]
+    [InlineData(0, Workstation, Winnt.PRODUCT_BUSINESS, "Microsoft Windows Vista Business Edition, 64-bit")]
+    [InlineData(0, Server, Winnt.PRODUCT_ENTERPRISE_SERVER, "Microsoft Windows Server 2008 Enterprise Server Edition, 64-bit")]
+    [InlineData(0, Workstation, Winnt.PRODUCT_ULTIMATE_E, "Microsoft Windows Vista UNKNOWN Edition, 64-bit - [Partial detection]")]
     public void Version6EditionsComeFromTheProductType(uint iMinor, int iProductType, uint iProduct, string strName)
     {
         Assert.Equal(strName, TestHost.Detect(TestHost.Host(6, iMinor, iProductType, product: iProduct)).GetOSName());
     }
 
     [Theory]
-    [InlineData(Server, 0x0000, 9, "89=1", "Microsoft Windows Server 2003 R2, Standard x64 Edition")]
-    [InlineData(Server, 0x2000, 0, "", "Microsoft Windows Storage Server 2003 Standard Edition")]
-    [InlineData(Server, 0x0082, 6, "", "Microsoft Windows Server 2003, Datacenter Edition for Itanium-based Systems")]
-    [InlineData(Server, 0x0002, 9, "", "Microsoft Windows Server 2003, Enterprise x64 Edition")]
-    [InlineData(Server, 0x0000, 9, "", "Microsoft Windows Server 2003, Standard x64 Edition")]
-    [InlineData(Server, 0x4080, 0, "", "Microsoft Windows Server 2003, Compute Cluster Edition")]
-    [InlineData(Server, 0x0400, 0, "", "Microsoft Windows Server 2003, Web Edition")]
-    [InlineData(Server, 0x0000, 0, "", "Microsoft Windows Server 2003, Standard Edition")]
-    [InlineData(1, 0x0000, 9, "", "Microsoft Windows XP Professional x64 Edition")]
+    [InlineData(Server, 0, Winnt.PROCESSOR_ARCHITECTURE_AMD64, "89=1", "Microsoft Windows Server 2003 R2, Standard x64 Edition")]
+    [InlineData(Server, Winnt.VER_SUITE_STORAGE_SERVER, 0, "", "Microsoft Windows Storage Server 2003 Standard Edition")]
+    [InlineData(Server, Winnt.VER_SUITE_DATACENTER | Winnt.VER_SUITE_ENTERPRISE, Winnt.PROCESSOR_ARCHITECTURE_IA64, "", "Microsoft Windows Server 2003, Datacenter Edition for Itanium-based Systems")]
+    [InlineData(Server, Winnt.VER_SUITE_ENTERPRISE, Winnt.PROCESSOR_ARCHITECTURE_AMD64, "", "Microsoft Windows Server 2003, Enterprise x64 Edition")]
+    [InlineData(Server, 0, Winnt.PROCESSOR_ARCHITECTURE_AMD64, "", "Microsoft Windows Server 2003, Standard x64 Edition")]
+    [InlineData(Server, Winnt.VER_SUITE_COMPUTE_SERVER | Winnt.VER_SUITE_DATACENTER, 0, "", "Microsoft Windows Server 2003, Compute Cluster Edition")]
+    [InlineData(Server, Winnt.VER_SUITE_BLADE, 0, "", "Microsoft Windows Server 2003, Web Edition")]
+    [InlineData(Server, 0, 0, "", "Microsoft Windows Server 2003, Standard Edition")]
+    [InlineData(Workstation, 0, Winnt.PROCESSOR_ARCHITECTURE_AMD64, "", "Microsoft Windows XP Professional x64 Edition")]
     public void Version52IsNamedFromMetricSuiteAndArchitecture(int iProductType, int iSuiteMask, int iArchitecture, string strMetrics, string strName)
     {
         Assert.Equal(strName, TestHost.Detect(TestHost.Host(5, 2, iProductType, iSuiteMask, iArchitecture, metrics: strMetrics)).GetOSName());
     }
 
     [Theory]
-    [InlineData(1, 1, 0x000, "86=1\n87=1", "Microsoft Windows XP Tablet PC Edition")]
-    [InlineData(1, 1, 0x200, "87=1", "Microsoft Windows XP Media Center Edition")]
-    [InlineData(1, 1, 0x200, "", "Microsoft Windows XP Home Edition")]
-    [InlineData(1, 1, 0x000, "", "Microsoft Windows XP Professional")]
-    [InlineData(0, 1, 0x082, "", "Microsoft Windows 2000 Professional")]
-    [InlineData(0, Server, 0x082, "", "Microsoft Windows 2000 Datacenter Server")]
-    [InlineData(0, Server, 0x002, "", "Microsoft Windows 2000 Advanced Server")]
-    [InlineData(0, Server, 0x000, "", "Microsoft Windows 2000 Server")]
+    [InlineData(1, Workstation, 0, "86=1\n87=1", "Microsoft Windows XP Tablet PC Edition")]
+    [InlineData(1, Workstation, Winnt.VER_SUITE_PERSONAL, "87=1", "Microsoft Windows XP Media Center Edition")]
+    [InlineData(1, Workstation, Winnt.VER_SUITE_PERSONAL, "", "Microsoft Windows XP Home Edition")]
+    [InlineData(1, Workstation, 0, "", "Microsoft Windows XP Professional")]
+    [InlineData(0, Workstation, Winnt.VER_SUITE_DATACENTER | Winnt.VER_SUITE_ENTERPRISE, "", "Microsoft Windows 2000 Professional")]
+    [InlineData(0, Server, Winnt.VER_SUITE_DATACENTER | Winnt.VER_SUITE_ENTERPRISE, "", "Microsoft Windows 2000 Datacenter Server")]
+    [InlineData(0, Server, Winnt.VER_SUITE_ENTERPRISE, "", "Microsoft Windows 2000 Advanced Server")]
+    [InlineData(0, Server, 0, "", "Microsoft Windows 2000 Server")]
     public void Versions51And50AreNamedFromMetricsSuiteAndProductType(uint iMinor, int iProductType, int iSuiteMask, string strMetrics, string strName)
     {
         Assert.Equal(strName, TestHost.Detect(TestHost.Host(5, iMinor, iProductType, iSuiteMask, metrics: strMetrics)).GetOSName());

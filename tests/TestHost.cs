@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using IXVEVO.Libraries.TextLog;
+using IXVEVO.Libraries.Win32Api;
 using IXVEVO.Libraries.WindowsDetect;
 using Microsoft.Win32;
 using Xunit;
@@ -46,7 +47,8 @@ static class TestHost
     /// <summary>
     /// A host description from a few values; without wmiVersion, WMI finds no instance.
     /// </summary>
-    public static string Host(uint major, uint minor, int productType = 1, int suiteMask = 0, int architecture = 9,
+    public static string Host(uint major, uint minor, int productType = Winnt.VER_NT_WORKSTATION, int suiteMask = 0,
+        int architecture = Winnt.PROCESSOR_ARCHITECTURE_AMD64,
         uint product = 0, string wmiVersion = null, string metrics = "", uint platformId = 2)
     {
         string strHost = string.Format("[GetVersionEx]\nPlatformId={0}\nMajorVersion={1}\nMinorVersion={2}\nBuildNumber=1000\n" +
@@ -57,5 +59,5 @@ static class TestHost
         return strHost;
     }
 
-    public static readonly string Windows10 = Host(6, 2, product: 0x30, wmiVersion: "10.0.19041");
+    public static readonly string Windows10 = Host(6, 2, product: Winnt.PRODUCT_PROFESSIONAL, wmiVersion: "10.0.19041");
 }
